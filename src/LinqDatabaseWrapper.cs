@@ -22,6 +22,12 @@ namespace TELTATRO.LinqKit
 					return null;
 				}
 
+				//- A plain context is this wrapper's own and stays out of the pool
+				if(ShareDataContexts==false)
+				{
+					return mDataContext;
+				}
+
 				// The lock keeps lookup, creation and stale replacement atomic across all wrappers
 				// sharing the static pool.
 				lock(DataContexts)

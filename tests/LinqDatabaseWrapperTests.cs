@@ -27,6 +27,36 @@ namespace TELTATRO.LinqKit.Tests
 		}
 
 		[Fact]
+		public void PlainWrappersInTurnEachGetALiveContext()
+		{
+			LinqDatabaseWrapper first = Connect(false);
+			AddItems(first.DataContext, "apple");
+			first.Close();
+
+			LinqDatabaseWrapper second = Connect(false);
+			Assert.Equal(1, second.DataContext.GetTable<Item>().Count());
+			second.Close();
+		}
+
+		[Fact]
+		public void PlainWrapperRenewsAndSetsItsContext()
+		{
+			LinqDatabaseWrapper wrapper = Connect(false);
+			SharedDataContext old = wrapper.DataContext;
+			AddItems(old, "apple");
+
+			wrapper.RenewDataContext();
+			Assert.NotSame(old, wrapper.DataContext);
+			Assert.Equal(1, wrapper.DataContext.GetTable<Item>().Count());
+
+			SharedDataContext given = wrapper.CreateDataContext();
+			wrapper.SetDataContext(given);
+			Assert.Same(given, wrapper.DataContext);
+			Assert.Equal(1, given.GetTable<Item>().Count());
+			wrapper.Close();
+		}
+
+		[Fact]
 		public void SharingWrappersHoldOneCountedContextUntilTheLastCloses()
 		{
 			LinqDatabaseWrapper first = Connect(true);
