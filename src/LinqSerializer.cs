@@ -41,7 +41,7 @@ namespace TELTATRO.LinqKit
 				{
 					xs.WriteObject(w, entity);
 				}
-				w.WriteEndElement();
+				w.WriteFullEndElement();
 				w.Close();
 
 				return sb.ToString();

@@ -22,6 +22,14 @@ namespace TELTATRO.LinqKit.Tests
 		}
 
 		[Fact]
+		public void EmptySequenceReadsBackEmpty()
+		{
+			LinqSerializer<Item> serializer = new LinqSerializer<Item>();
+
+			Assert.Empty(serializer.ToEnumerable(serializer.ToXmlString(new Item[0])));
+		}
+
+		[Fact]
 		public void OneEntityIsWrittenWithNoRoot()
 		{
 			XElement entity = XDocument.Parse(new LinqSerializer<Item>().ToXmlString(smItems[1])).Root;
