@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Threading;
 
 using TELTATRO.CoreKit;
 using TELTATRO.SqlKit;
@@ -86,11 +87,11 @@ namespace TELTATRO.LinqKit
 		{
 			get 
 			{
-				// Created lazily without a lock, so first access from two threads at once could
-				// build two dictionaries.
+				// Created lazily; of two threads here at once, only the first one's dictionary is
+				// kept, so all wrappers lock on the same pool.
 				if(smDataContexts==null)
 				{
-					smDataContexts = new Dictionary<string, SharedDataContext>();
+					Interlocked.CompareExchange(ref smDataContexts, new Dictionary<string, SharedDataContext>(), null);
 				}
 
 				return smDataContexts;
@@ -111,6 +112,8 @@ namespace TELTATRO.LinqKit
 
 					if(ShareDataContexts)
 					{
+						//- The pooled one, which may have replaced the stale context this wrapper held
+						mDataContext = DataContexts[ContextKey];
 						mDataContext.RefCount--;
 						if(mDataContext.RefCount==0)
 						{
@@ -154,13 +157,16 @@ namespace TELTATRO.LinqKit
 			}
 
 			//- Shared Datacontext
-			SharedDataContext sdc = DataContext;
+			lock(DataContexts)
+			{
+				SharedDataContext sdc = DataContext;
 
-			// Each shared handout adds one reference, released by CloseDataContext.
-			int count = sdc.RefCount;
-			sdc.RefCount = count + 1;
+				// Each shared handout adds one reference, released by CloseDataContext.
+				int count = sdc.RefCount;
+				sdc.RefCount = count + 1;
 
-			return sdc;
+				return sdc;
+			}
 		}
 		
 		public void RenewDataContext()

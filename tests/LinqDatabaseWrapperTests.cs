@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 
 using Xunit;
 
@@ -83,6 +84,25 @@ namespace TELTATRO.LinqKit.Tests
 		}
 
 		[Fact]
+		public void HandoutsFromTwoThreadsAreAllCounted()
+		{
+			LinqDatabaseWrapper wrapper = Connect(true);
+			Action handOut = () =>
+			{
+				for(int i = 0; i<100000; i++)
+				{
+					wrapper.CreateSharedDataContext();
+				}
+			};
+			Task other = Task.Run(handOut);
+
+			handOut();
+			other.Wait();
+			Assert.Equal(200001, wrapper.DataContext.RefCount);
+			wrapper.Close();
+		}
+
+		[Fact]
 		public void StalePooledContextIsReplacedAndKeepsTheCount()
 		{
 			LinqDatabaseWrapper first = Connect(true);
@@ -99,6 +119,7 @@ namespace TELTATRO.LinqKit.Tests
 			AssertDisposed(stale);
 			second.Close();
 			first.Close();
+			AssertDisposed(fresh);
 		}
 
 		[Fact]
