@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Threading;
 
 using TELTATRO.CoreKit;
@@ -145,7 +144,7 @@ namespace TELTATRO.LinqKit
 
 		public virtual SharedDataContext CreateDataContext()
 		{
-			return new SharedDataContext((IDbConnection)Connection);
+			return new SharedDataContext(Connection);
 		}
 
 		public SharedDataContext CreateSharedDataContext()
