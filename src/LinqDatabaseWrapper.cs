@@ -161,8 +161,7 @@ namespace TELTATRO.LinqKit
 				SharedDataContext sdc = DataContext;
 
 				// Each shared handout adds one reference, released by CloseDataContext.
-				int count = sdc.RefCount;
-				sdc.RefCount = count + 1;
+				sdc.RefCount++;
 
 				return sdc;
 			}
@@ -183,8 +182,7 @@ namespace TELTATRO.LinqKit
 			}
 
 			//- Replace it with a new one
-			SharedDataContext sdc = CreateDataContext();
-			SetDataContext(sdc);
+			SetDataContext(CreateDataContext());
 		}
 
 		public virtual void SetDataContext(SharedDataContext dc)
